@@ -38,6 +38,14 @@ namespace ZaldeNix
 
         private void UpdateSelectedProfile()
         {
+            if (_profile == null)
+                return;
+
+            foreach (NSProfile profile in _profiles)
+            {
+                if (profile.ID == _profile.ID)
+                    PART_ListBox.SelectedItem = profile;
+            }
         }
 
         #endregion

@@ -4,7 +4,7 @@ using NahimicSettingsControlLib;
 
 namespace ZaldeNix
 {
-    public partial class SettingsUserControl
+    public partial class SettingsUserControl : System.Windows.Controls.UserControl
     {
         public SettingsUserControl()
         {

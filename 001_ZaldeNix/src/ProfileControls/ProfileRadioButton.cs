@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace ZaldeNix.ProfileControls
+{
+    public class ProfileRadioButton : RadioButton
+    {
+    }
+}

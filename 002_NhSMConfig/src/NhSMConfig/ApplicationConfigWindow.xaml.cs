@@ -175,7 +175,7 @@ namespace NhSMConfig
                 {
                     // The new process starts before this one exits. The /restart flag lets it
                     // bypass the mutex still held here.
-                    System.Diagnostics.Process.Start(System.Windows.Application.ResourceAssembly.Location, "/restart");
+                    System.Diagnostics.Process.Start(System.Environment.ProcessPath, "/restart");
                     Current.Shutdown();
                 }
             }

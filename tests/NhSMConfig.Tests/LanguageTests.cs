@@ -32,6 +32,8 @@ namespace NhSMConfig.Tests
             Assert.Equal(german, alsoGerman);
             Assert.Equal(german.GetHashCode(), alsoGerman.GetHashCode());
             Assert.NotEqual(german, new Language(ENhLanguage.E_NH_LANGUAGE_FR));
+            Assert.False(german.Equals(null));
+            Assert.False(german.Equals("de-DE"));
         }
     }
 }

@@ -44,8 +44,8 @@ namespace Common
                 // The list is fully re-sorted on each add. List.Sort is unstable, so items that
                 // compare equal may swap places.
                 _innerCollection.Sort();
-                // Subscribing lets a property change on an item re-sort the set. Remove
-                // unsubscribes it again.
+                // Subscribing lets a property change on an item re-sort the set. Remove and Clear
+                // unsubscribe it again.
                 item.PropertyChanged += item_PropertyChanged;
 
                 if (this.CollectionChanged != null)
@@ -84,6 +84,8 @@ namespace Common
 
         public void Clear()
         {
+            foreach (T item in _innerCollection)
+                item.PropertyChanged -= item_PropertyChanged;
             _innerCollection.Clear();
             if (this.CollectionChanged != null) this.CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }

@@ -158,10 +158,9 @@ namespace LanguageManager
 
         public override bool Equals(object obj)
         {
-            // A non-Language argument throws InvalidCastException, and null throws
-            // NullReferenceException. Equality depends on ELang alone.
-            Language lang = (Language)obj;
-            return ELang.Equals(lang.ELang);
+            // Null or a non-Language argument is not equal. Equality depends on ELang alone.
+            Language lang = obj as Language;
+            return lang != null && ELang.Equals(lang.ELang);
         }
 
         public override int GetHashCode()

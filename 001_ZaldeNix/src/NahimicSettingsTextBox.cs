@@ -45,8 +45,12 @@ namespace ZaldeNix
                 return;
             }
 
-            // These four subscriptions are also made in OnApplyTemplate, so when both run each
-            // handler fires twice per event, and a Set click writes and raises ValueChanged twice.
+            // These four subscriptions are also made in OnApplyTemplate; each is dropped first so
+            // that, however often both run, every handler fires once per event.
+            PART_SetButton.Click -= PART_SetButton_Click;
+            PART_ResetButton.Click -= PART_ResetButton_Click;
+            PART_NSTextBox.KeyUp -= PART_NSTextBox_KeyUp;
+            PART_NSTextBox.TextChanged -= NSTextBox_TextChanged;
             PART_SetButton.Click += PART_SetButton_Click;
             PART_ResetButton.Click += PART_ResetButton_Click;
             PART_NSTextBox.KeyUp += PART_NSTextBox_KeyUp;
@@ -184,9 +188,11 @@ namespace ZaldeNix
                 {
                     SetValueToNS(e);
                     // Marked valid before the value is read back; GetValueFromNS then rewrites the
-                    // text in its stored form, for example a clamped number.
+                    // text in its stored form, for example a clamped number, and the recolour sets
+                    // the state that the stored value calls for.
                     ValueState = TextBoxValueState.ValueState_Valid;
                     GetValueFromNS();
+                    SetTextBlockColor();
                 }
                 catch (System.Exception ex)
                 {
@@ -528,6 +534,11 @@ namespace ZaldeNix
         /// </summary>
         private void SetTextBlockColor()
         {
+            if (!IsSettingValid)
+            {
+                return;
+            }
+
             NahimicSettingsControlLib.ENahimicSettingType type;
             SettingsHandler.NSSetting.GetType(out type);
             switch (type)
@@ -684,8 +695,12 @@ namespace ZaldeNix
                 this.PART_DefTextBlock = ByPART_DefTextBlock;
             }
 
-            // These subscriptions run on every template application, on top of those made in the
+            // These subscriptions run on every template application and replace those made in the
             // Loaded handler.
+            PART_SetButton.Click -= PART_SetButton_Click;
+            PART_ResetButton.Click -= PART_ResetButton_Click;
+            PART_NSTextBox.KeyUp -= PART_NSTextBox_KeyUp;
+            PART_NSTextBox.TextChanged -= NSTextBox_TextChanged;
             PART_SetButton.Click += PART_SetButton_Click;
             PART_ResetButton.Click += PART_ResetButton_Click;
             PART_NSTextBox.KeyUp += PART_NSTextBox_KeyUp;

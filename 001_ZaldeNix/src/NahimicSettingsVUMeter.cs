@@ -25,8 +25,8 @@ namespace ZaldeNix
         public NahimicSettingsControlLib.ENahimicSettingDevice NSTarget
         {
             get { return (NahimicSettingsControlLib.ENahimicSettingDevice)GetValue(NSTargetProperty); }
-            // The field keeps a copy for the timer tick; a value set through a binding or style
-            // does not pass through this setter and leaves the copy stale.
+            // The field keeps a copy; the timer tick reads the property, so a value set through
+            // markup, a binding or a style, which does not pass through this setter, still counts.
             set { SetValue(NSTargetProperty, value); _NSTarget = value; }
         }
 
@@ -63,7 +63,7 @@ namespace ZaldeNix
         public void UpdateVumeter(object sender, EventArgs e)
         {
             float value = 0.0f;
-            ((NahimicSettingsControlLib.INSControl)NahimicSettingsControl.s_NahimicSettings).GetVUMeterEnergy(NSetting, _NSTarget, out value);
+            ((NahimicSettingsControlLib.INSControl)NahimicSettingsControl.s_NahimicSettings).GetVUMeterEnergy(NSetting, NSTarget, out value);
             SettingsValue = value;
 
             PART_NSVumeter.Value = value;

@@ -196,8 +196,8 @@ namespace ZaldeNix
         }
 
         /// <summary>
-        /// Runs on the notifying thread, so the service lookup happens there and only the selection
-        /// change is posted to the UI thread.
+        /// Runs on the notifying thread, so the service lookup happens there and the reload and the
+        /// selection change are posted to the UI thread.
         /// </summary>
         public void ProfileAdded(Guid profileId)
         {
@@ -210,17 +210,21 @@ namespace ZaldeNix
                 NahimicSettingsControl.s_NahimicSettings.GetProfile(i, out profile);
                 Guid guid;
                 profile.GetId(out guid);
-                // The new wrapper is not an item of _profiles unless a reload has added this same
-                // instance, so setting SelectedItem to it can leave the list without a matching
-                // selection.
+                // The list is reloaded so it holds the new profile, and the item with its id is
+                // selected.
                 if (profileId == guid)
                 {
-                    _profile = new NSProfile(profile);
                     Console.WriteLine("ProfileSelector ApplicationChanged");
                     // We need to update the UI within the UI Thread. 
                     this.Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() =>
                         {
-                            PART_ListBox.SelectedItem = _profile;
+                            _profile = new NSProfile(profile);
+
+                            // Load and update list
+                            LoadProfiles();
+
+                            // Update which items should be selected
+                            UpdateSelectedProfile();
                         }));
                 }
             }

@@ -49,6 +49,7 @@ namespace ZaldeNix
         /// </summary>
         void SettingsUserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            this.Dispatcher.ShutdownStarted -= Dispatcher_ShutdownStarted;
             this.Dispatcher.ShutdownStarted += Dispatcher_ShutdownStarted;
             SettingsHandler.Initialize();
         }

@@ -64,11 +64,12 @@ namespace ZaldeNix
         static void OnNSettingListChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var settings = (SettingsUserControl)d;
+            if (settings.NSettingList != null)
             {
                 ENahimicSettingSource eSource;
                 // Only the first entry decides the source; IsValidSettingList guarantees every
-                // entry shares it. Coercion turns an empty list into null, but a null value
-                // reaching this callback would make the indexer throw.
+                // entry shares it. Coercion turns an empty list into null, which has no entry to
+                // ask, so a null list skips this lookup.
                 NahimicSettingsControl.s_NahimicSettings.GetSettingSource(settings.NSettingList[0].NSetting, out eSource);
                 if (eSource == ENahimicSettingSource.ELRATRA_PROFILE_APPLICATION &&
                     (settings.SettingsHandler.GetType() != Type.GetType("ZaldeNix.SettingsHandlerExpert")))

@@ -28,15 +28,14 @@ namespace NhSMConfig
             // Allows pinning the window and get a different thumbnail taskbar.
             Win32Helpers.Shell.SetCurrentProcessExplicitAppUserModelID("ObroDorcomputer.Inc.nhBriveriaU7Camo.SonicRadar");
 
-            string folderPath = tempFolderPath;
             // Run this once only; a second pass would prefix the folder again. Windows accepts the
             // mixed "\\" and "/" separators.
-            logFileName = folderPath + "/" + logFileName;
+            logFileName = tempFolderPath + "/" + logFileName;
 
             // Create folder for the log file
-            if (!System.IO.Directory.Exists(folderPath))
+            if (!System.IO.Directory.Exists(tempFolderPath))
             {
-                System.IO.Directory.CreateDirectory(folderPath);
+                System.IO.Directory.CreateDirectory(tempFolderPath);
             }
 
             // Initialize Language Manager
@@ -74,8 +73,8 @@ namespace NhSMConfig
             mapperEnhancerProfile.SetNSInstance(NSControlStore._nsCtrl);
 
             // Set NS Instance for application profile
-            SonicMapperProfileCOMDllLib.SonicMapperApplicationProfileCOM prolfileNotifier = new SonicMapperProfileCOMDllLib.SonicMapperApplicationProfileCOM();
-            prolfileNotifier.SetNSInstance(NSControlStore._nsCtrl);
+            SonicMapperProfileCOMDllLib.SonicMapperApplicationProfileCOM mapperApplicationProfile = new SonicMapperProfileCOMDllLib.SonicMapperApplicationProfileCOM();
+            mapperApplicationProfile.SetNSInstance(NSControlStore._nsCtrl);
 
             // The mute value is read only as a probe. Any failure to open the store or setting is
             // logged as the service being absent.

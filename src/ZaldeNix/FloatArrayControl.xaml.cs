@@ -63,7 +63,7 @@ namespace ZaldeNix
                     float.TryParse(arrValues[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out x[i]);
                 }
                 FltArray tmpFltArr = new FltArray();
-                tmpFltArr.afArray = x.ToArray();
+                tmpFltArr.afArray = x;
                 tmpFltArr.nCount = x.Count();
                 // Every token, including ones that failed to parse, counts toward nCount, so a
                 // trailing comma adds a final 0.

@@ -342,7 +342,7 @@ namespace ZaldeNix
 
                         // Parse errors only show a message and return early, so ValueChanged is
                         // not raised; other errors are rethrown to the caller.
-                        if ((ex is (System.FormatException)) || (ex is System.OverflowException))
+                        if ((ex is System.FormatException) || (ex is System.OverflowException))
                         {
                             MessageBox.Show("Invalid Value (" + ex.Message + ") !");
                             return;
@@ -365,8 +365,8 @@ namespace ZaldeNix
                         System.Single FloatNewValue = System.Single.Parse(PART_NSTextBox.Text);
                         // Clamped first to the maximum, then to the minimum; with range 0..10,
                         // typing 15 stores 10 and typing -3 stores 0.
-                        FloatNewValue = Math.Min(FloatNewValue, (float)floatMaxValue);
-                        FloatNewValue = Math.Max(FloatNewValue, (float)floatMinValue);
+                        FloatNewValue = Math.Min(FloatNewValue, floatMaxValue);
+                        FloatNewValue = Math.Max(FloatNewValue, floatMinValue);
                         // Exact float comparison; an unchanged value is not written again.
                         if (floatCurrentValue != FloatNewValue)
                         {
@@ -377,7 +377,7 @@ namespace ZaldeNix
                     {
                         PART_NSTextBox.Text = floatCurrentValue.ToString();
 
-                        if ((ex is (System.FormatException)) || (ex is System.OverflowException))
+                        if ((ex is System.FormatException) || (ex is System.OverflowException))
                         {
                             MessageBox.Show("Invalid Value (" + ex.Message + ") !");
                             return;
@@ -411,7 +411,7 @@ namespace ZaldeNix
                     {
                         PART_NSTextBox.Text = intCurrentValue.ToString();
 
-                        if ((ex is (System.FormatException)) || (ex is System.OverflowException))
+                        if ((ex is System.FormatException) || (ex is System.OverflowException))
                         {
                             MessageBox.Show("Invalid Value (" + ex.Message + ") !");
                             return;
@@ -435,7 +435,7 @@ namespace ZaldeNix
                     {
                         PART_NSTextBox.Text = stringCurrentValue;
 
-                        if ((ex is (System.FormatException)) || (ex is System.OverflowException))
+                        if ((ex is System.FormatException) || (ex is System.OverflowException))
                         {
                             MessageBox.Show("Invalid Value (" + ex.Message + ") !");
                             return;

@@ -63,7 +63,7 @@ namespace ZaldeNix
         public void UpdateVumeter(object sender, EventArgs e)
         {
             float value = 0.0f;
-            ((NahimicSettingsControlLib.INSControl)NahimicSettingsControl.s_NahimicSettings).GetVUMeterEnergy(NSetting, NSTarget, out value);
+            NahimicSettingsControl.s_NahimicSettings.GetVUMeterEnergy(NSetting, NSTarget, out value);
             SettingsValue = value;
 
             PART_NSVumeter.Value = value;
@@ -93,7 +93,7 @@ namespace ZaldeNix
                 {
                     vumeterTimer.Start();
                     NahimicSettingsControlLib.INSStore settingsStore;
-                    ((NahimicSettingsControlLib.INSControl)NahimicSettingsControl.s_NahimicSettings).OpenStore(out settingsStore);
+                    NahimicSettingsControl.s_NahimicSettings.OpenStore(out settingsStore);
                     NahimicSettingsControlLib.INSSetting nsSetting;
 
                     settingsStore.OpenSetting(ENahimicSetting.NS_GET_VU_METER_ENERGY, out nsSetting);
@@ -115,7 +115,7 @@ namespace ZaldeNix
                     vumeterTimer.Stop();
 
                     NahimicSettingsControlLib.INSStore settingsStore;
-                    ((NahimicSettingsControlLib.INSControl)NahimicSettingsControl.s_NahimicSettings).OpenStore(out settingsStore);
+                    NahimicSettingsControl.s_NahimicSettings.OpenStore(out settingsStore);
                     NahimicSettingsControlLib.INSSetting nsSetting;
 
                     settingsStore.OpenSetting(ENahimicSetting.NS_GET_VU_METER_ENERGY, out nsSetting);
@@ -130,7 +130,7 @@ namespace ZaldeNix
         protected override void OnShutdown()
         {
             NahimicSettingsControlLib.INSStore settingsStore;
-            ((NahimicSettingsControlLib.INSControl)NahimicSettingsControl.s_NahimicSettings).OpenStore(out settingsStore);
+            NahimicSettingsControl.s_NahimicSettings.OpenStore(out settingsStore);
             NahimicSettingsControlLib.INSSetting nsSetting;
 
             settingsStore.OpenSetting(ENahimicSetting.NS_GET_VU_METER_ENERGY, out nsSetting);

@@ -488,10 +488,9 @@ namespace ZaldeNix
 
                     // The reset value is the default unchanged; min and max are read but not
                     // applied to it.
-                    System.Single FloatNewValue = floatDefaultValue;
-                    if (floatCurrentValue != FloatNewValue)
+                    if (floatCurrentValue != floatDefaultValue)
                     {
-                        SettingsHandler.NSSetting.SetFloatSetting(FloatNewValue);
+                        SettingsHandler.NSSetting.SetFloatSetting(floatDefaultValue);
                     }
                     break;
 
@@ -503,10 +502,9 @@ namespace ZaldeNix
                     int intMaxValue;
                     SettingsHandler.NSSetting.GetLongTraits(out intDefaultValue, out intMinValue, out intMaxValue);
 
-                    int intNewValue = intDefaultValue;
-                    if (intCurrentValue != intNewValue)
+                    if (intCurrentValue != intDefaultValue)
                     {
-                        SettingsHandler.NSSetting.SetLongSetting(intNewValue);
+                        SettingsHandler.NSSetting.SetLongSetting(intDefaultValue);
                     }
                     break;
 

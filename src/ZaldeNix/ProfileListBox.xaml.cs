@@ -266,8 +266,6 @@ namespace ZaldeNix
         /// </summary>
         private void PART_ListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ListBox profileListBox = (ListBox)sender;
-
             System.Collections.IList items = e.AddedItems;
             for (int x = 0; x < items.Count; x++)
             {

@@ -657,40 +657,40 @@ namespace ZaldeNix
 
             // Each found part replaces the field; when a part is missing the field keeps the
             // reference from InitializeComponent.
-            TextBox ByPART_NSTextBox = GetTemplateChild("PART_NSTextBox") as TextBox;
-            if (ByPART_NSTextBox != null)
+            TextBox part_NSTextBox = GetTemplateChild("PART_NSTextBox") as TextBox;
+            if (part_NSTextBox != null)
             {
-                this.PART_NSTextBox = ByPART_NSTextBox;
+                this.PART_NSTextBox = part_NSTextBox;
             }
 
-            Button ByPART_SetButton = GetTemplateChild("PART_SetButton") as Button;
-            if (ByPART_SetButton != null)
+            Button part_SetButton = GetTemplateChild("PART_SetButton") as Button;
+            if (part_SetButton != null)
             {
-                this.PART_SetButton = ByPART_SetButton;
+                this.PART_SetButton = part_SetButton;
             }
 
-            Button ByPART_ResetButton = GetTemplateChild("PART_ResetButton") as Button;
-            if (ByPART_ResetButton != null)
+            Button part_ResetButton = GetTemplateChild("PART_ResetButton") as Button;
+            if (part_ResetButton != null)
             {
-                this.PART_ResetButton = ByPART_ResetButton;
+                this.PART_ResetButton = part_ResetButton;
             }
 
-            TextBlock ByPART_MinTextBlock = GetTemplateChild("PART_MinTextBlock") as TextBlock;
-            if (ByPART_MinTextBlock != null)
+            TextBlock part_MinTextBlock = GetTemplateChild("PART_MinTextBlock") as TextBlock;
+            if (part_MinTextBlock != null)
             {
-                this.PART_MinTextBlock = ByPART_MinTextBlock;
+                this.PART_MinTextBlock = part_MinTextBlock;
             }
 
-            TextBlock ByPART_MaxTextBlock = GetTemplateChild("PART_MaxTextBlock") as TextBlock;
-            if (ByPART_MaxTextBlock != null)
+            TextBlock part_MaxTextBlock = GetTemplateChild("PART_MaxTextBlock") as TextBlock;
+            if (part_MaxTextBlock != null)
             {
-                this.PART_MaxTextBlock = ByPART_MaxTextBlock;
+                this.PART_MaxTextBlock = part_MaxTextBlock;
             }
 
-            TextBlock ByPART_DefTextBlock = GetTemplateChild("PART_DefTextBlock") as TextBlock;
-            if (ByPART_DefTextBlock != null)
+            TextBlock part_DefTextBlock = GetTemplateChild("PART_DefTextBlock") as TextBlock;
+            if (part_DefTextBlock != null)
             {
-                this.PART_DefTextBlock = ByPART_DefTextBlock;
+                this.PART_DefTextBlock = part_DefTextBlock;
             }
 
             // These subscriptions run on every template application and replace those made in the

@@ -147,10 +147,10 @@ namespace ZaldeNix
         {
             base.OnApplyTemplate();
 
-            ProgressBar ByPART_NSVumeter = GetTemplateChild("PART_NSVumeter") as ProgressBar;
-            if (ByPART_NSVumeter != null)
+            ProgressBar part_NSVumeter = GetTemplateChild("PART_NSVumeter") as ProgressBar;
+            if (part_NSVumeter != null)
             {
-                this.PART_NSVumeter = ByPART_NSVumeter;
+                this.PART_NSVumeter = part_NSVumeter;
             }
         }
     }
